@@ -1,0 +1,64 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace WebsiteSecurityMonitor
+{
+    public partial class AppSettingsDlg : Window
+    {
+        private AppSettings settings { get; set; }
+
+        private IToolsHelper Helper = new ToolsHelper();
+
+        /// <summary>
+        /// Edits the passed object in place; Cancel leaves it unchanged because fields are written
+        /// only on OK.
+        /// </summary>
+        public AppSettingsDlg(AppSettings _settings)
+        {
+            InitializeComponent();
+
+            // Get Settings
+            settings = _settings;
+
+            tbNumberOfThreads.Text = settings.NumberOfThreads.ToString();
+            tbPageSize.Text = settings.PageSizeMax.ToString();
+            tbPageSpeed.Text = settings.PageSpeedMin.ToString();
+
+            cbIgnoreWWW.IsChecked = settings.IgnoreWWW;
+            // Partner sites are edited in the "Trusted sites" box as one string.
+            tbTrustedSites.Text = Helper.ListToString(settings.PartnerSites);
+            
+            tbStopWords.Text = Helper.ListToString(settings.StopWords);
+
+            cbCheckInappropriateContent.IsChecked = settings.CheckInappropriateContent;            
+        }
+
+        /// <summary>
+        /// Convert.ToInt32 throws on non-numeric or out-of-range text, and then nothing is saved
+        /// and the dialog stays open.
+        /// </summary>
+        private void bnOK_Click(object sender, RoutedEventArgs e)
+        {
+            // Put settings back to list
+            settings.NumberOfThreads = Convert.ToInt32(tbNumberOfThreads.Text);
+                        
+            settings.PageSizeMax = Convert.ToInt32(tbPageSize.Text);
+            settings.PageSpeedMin = Convert.ToInt32(tbPageSpeed.Text);
+
+            // IsChecked.Value assumes a two-state checkbox; a null state would throw.
+            settings.IgnoreWWW = cbIgnoreWWW.IsChecked.Value;            
+            settings.PartnerSites = Helper.StringToList(tbTrustedSites.Text);
+
+            settings.StopWords = Helper.StringToList(tbStopWords.Text);
+
+            settings.CheckInappropriateContent = cbCheckInappropriateContent.IsChecked.Value; 
+
+            // Saved to disk before the dialog closes with a positive result.
+            AppSettings.SaveSettings(settings);
+            this.DialogResult = true;
+        }
+
+
+    }
+}
