@@ -5,7 +5,7 @@ using System.IO;
 
 namespace WebsiteSecurityMonitor
 {
-    public class AppSettings
+    public partial class AppSettings
     {
         public int NumberOfThreads
         {
@@ -46,6 +46,8 @@ namespace WebsiteSecurityMonitor
         public AppSettings()
         {
             // Defaults for a settings object that was not loaded from disk.
+            FollowDepthLimit = 10;
+            NumberOfPageLimit = 1000;
             NumberOfThreads = 10;
             PageSizeMax = 500;
             PageSpeedMin = 1;

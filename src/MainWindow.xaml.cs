@@ -86,7 +86,7 @@ namespace WebsiteSecurityMonitor
             {
                 foreach (SiteProfile siteProf in siteProfiles)
                 {
-                    Microsoft.Windows.Controls.Ribbon.RibbonMenuItem menuItem = new Microsoft.Windows.Controls.Ribbon.RibbonMenuItem();
+                    System.Windows.Controls.Ribbon.RibbonMenuItem menuItem = new System.Windows.Controls.Ribbon.RibbonMenuItem();
                     menuItem.Header = siteProf.Title;
                     // The profile travels in Tag so CheckProfile_Click can start that exact site
                     // without looking it up again.
@@ -97,7 +97,7 @@ namespace WebsiteSecurityMonitor
                 }
             } else
             {
-                Microsoft.Windows.Controls.Ribbon.RibbonMenuItem menuItem = new Microsoft.Windows.Controls.Ribbon.RibbonMenuItem();
+                System.Windows.Controls.Ribbon.RibbonMenuItem menuItem = new System.Windows.Controls.Ribbon.RibbonMenuItem();
                 menuItem.Header = "Please add your websites to the 'Site Manager' and try again.";
                 // With no profiles, the single item opens the Site Manager instead of starting a
                 // check.
@@ -110,7 +110,7 @@ namespace WebsiteSecurityMonitor
         private void CheckProfile_Click(object sender, EventArgs e)
         {
             // get the profile from the tag of the menu
-            Microsoft.Windows.Controls.Ribbon.RibbonMenuItem menuItem = (Microsoft.Windows.Controls.Ribbon.RibbonMenuItem)sender;
+            System.Windows.Controls.Ribbon.RibbonMenuItem menuItem = (System.Windows.Controls.Ribbon.RibbonMenuItem)sender;
             if (menuItem != null)
             {
                 // This cast relies on every item that routes here having been built by

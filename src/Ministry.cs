@@ -21,8 +21,8 @@ namespace WebsiteSecurityMonitor
         /// <param name="url"></param>
         /// <param name="strHTML"></param>
         /// <param name="isHtml">Are we dealing with an HTML page</param>
-        /// <param name="nSize">Size of the request (in bytes)</param>
-        /// <param name="nSpeed">Speed of the request (average bytes/sec)</param>
+        /// <param name="nSize">Size of the request (in kb)</param>
+        /// <param name="nSpeed">Speed of the request (average kb/sec)</param>
         /// <param name="strStatusCode">Status Code</param>
         /// <param name="strContentType">Content Type</param>
         /// <returns>success</returns>
