@@ -101,6 +101,7 @@ namespace WebsiteSecurityMonitor
         {
             LinkList list = new LinkList();
             Uri baseUri = new Uri(strLink);
+            string strBaseHost = GetHost(baseUri, blIgnoreWWW);
 
             foreach (Match m in regex.Matches(strHTML))
             {
@@ -114,7 +115,7 @@ namespace WebsiteSecurityMonitor
                 LinkItem item = new LinkItem();
                 // The #fragment is dropped: page#top is the page itself.
                 item.AbsoluteUrl = uri.GetLeftPart(UriPartial.Query);
-                item.IsExternal = !string.Equals(GetHost(uri, blIgnoreWWW), GetHost(baseUri, blIgnoreWWW), StringComparison.OrdinalIgnoreCase);
+                item.IsExternal = !string.Equals(GetHost(uri, blIgnoreWWW), strBaseHost, StringComparison.OrdinalIgnoreCase);
 
                 if (item.IsExternal)
                 {
