@@ -199,6 +199,7 @@ namespace WebsiteSecurityMonitor
             {
                 // no selection, clear the panes
                 sbStatus.Text = "Ready";
+                sbErrors.Text = null;
             }
         }
 

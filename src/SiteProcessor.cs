@@ -156,7 +156,7 @@ namespace WebsiteSecurityMonitor
                 {
                     page.Description = "Consistency check failed.\nThe page does not contain 'VerificationPassed' string.";
                     page.HasError = true;
-                    siteStats.ErrorCount++;
+                    Interlocked.Increment(ref siteStats.ErrorCount);
                 }
             });
         }
@@ -243,7 +243,7 @@ namespace WebsiteSecurityMonitor
                     "\nExpected: " + appSettings.PageSizeMax + " kb max." +
                     "\nYou can set the page size limits in the 'Program Settings' dialog.";
                 page.HasError = true;
-                siteStats.ErrorCount++;
+                Interlocked.Increment(ref siteStats.ErrorCount);
             }
 
             if (page.Speed < appSettings.PageSpeedMin)
@@ -253,7 +253,7 @@ namespace WebsiteSecurityMonitor
                     "\nExpected: " + appSettings.PageSpeedMin + " kb/sec min." +
                     "\nYou can set the page load speed limits in the 'Program Settings' dialog."; ;
                 page.HasError = true;
-                siteStats.ErrorCount++;
+                Interlocked.Increment(ref siteStats.ErrorCount);
             }
             //
             if (!CheckPageAds(page.PageAds, ref strErr))
@@ -263,7 +263,7 @@ namespace WebsiteSecurityMonitor
                     "\nExpected: " + profile.AdClientID +
                     "\nYou can set your Google AdSense ID in the 'Site Manager' -> 'Site Profile' dialog.";
                 page.HasError = true;
-                siteStats.ErrorCount++;
+                Interlocked.Increment(ref siteStats.ErrorCount);
             }
             //
             if (!CheckPageLinks(page.PageLinks, ref strErr))
@@ -271,7 +271,7 @@ namespace WebsiteSecurityMonitor
                 page.Description = "Unknown link(s): \n" + strErr +
                     "\nYou can manage the list of partner websites in the 'Program Settings' dialog.";
                 page.HasError = true;
-                siteStats.ErrorCount++;
+                Interlocked.Increment(ref siteStats.ErrorCount);
             }
             //
             if (!CheckPageLinks(page.PageScripts, ref strErr))
@@ -279,7 +279,7 @@ namespace WebsiteSecurityMonitor
                 page.Description = "Unknown script(s): \n" + strErr +
                     "\nYou can manage the list of partner websites in the 'Program Settings' dialog.";
                 page.HasError = true;
-                siteStats.ErrorCount++;
+                Interlocked.Increment(ref siteStats.ErrorCount);
             }
             //
             if (wordsChecker.CheckText(strHTML, ref strErr))
@@ -287,7 +287,7 @@ namespace WebsiteSecurityMonitor
                 page.Description = "Bad word(s): \n" + strErr +
                     "\nYou can manage the list of bad words in the 'Program Settings' dialog.";
                 page.HasError = true;
-                siteStats.ErrorCount++;
+                Interlocked.Increment(ref siteStats.ErrorCount);
             }
             //
             if (!CheckManualRules(strHTML, ref strErr))
@@ -295,7 +295,7 @@ namespace WebsiteSecurityMonitor
                 page.Description = "Manual check failed: \n" + strErr +
                     "\nYou can manage the list of manual rules in the 'Site Manager' -> 'Site Profile' dialog.";
                 page.HasError = true;
-                siteStats.ErrorCount++;
+                Interlocked.Increment(ref siteStats.ErrorCount);
             }
         }
         #endregion
@@ -399,11 +399,13 @@ namespace WebsiteSecurityMonitor
         //==============================================
         private bool IsTrustedDomain(string strURL)
         {
+            string strUrlHost = new Uri(strURL).Host;
+
             foreach (string strHost in appSettings.PartnerSites)
             {
-                // Plain substring test on the whole URL, so the host can appear anywhere in it,
-                // including the path or query.
-                if (strURL.Contains(strHost))
+                // The partner must be the URL's host or a domain above it; the path and query
+                // are not searched.
+                if (strUrlHost.Equals(strHost, StringComparison.OrdinalIgnoreCase) || strUrlHost.EndsWith("." + strHost, StringComparison.OrdinalIgnoreCase))
                 {
                     return true;
                 }

@@ -24,6 +24,7 @@ namespace WebsiteSecurityMonitor
         public void Init(AppSettings settings)
         {
             badWordsMap.Clear();
+            customWords.Clear();
 
             if (settings.CheckInappropriateContent)
             {
@@ -50,8 +51,6 @@ namespace WebsiteSecurityMonitor
             {
                 foreach (string w in settings.StopWords)
                 {
-                    // This list is never cleared, so calling Init again for a new crawl adds the
-                    // custom words a second time.
                     customWords.Add(w);
                 }
             }
@@ -132,7 +131,7 @@ namespace WebsiteSecurityMonitor
         public bool Equals(Object x, Object y)
         {
             string sx = x.ToString();
-            string sy = x.ToString();
+            string sy = y.ToString();
             return sx.Contains(sy);
         }
         public int GetHashCode(Object obj)

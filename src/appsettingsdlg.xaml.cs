@@ -35,16 +35,20 @@ namespace WebsiteSecurityMonitor
         }
 
         /// <summary>
-        /// Convert.ToInt32 throws on non-numeric or out-of-range text, and then nothing is saved
-        /// and the dialog stays open.
+        /// Convert.ToInt32 throws on non-numeric or out-of-range text before any field is written,
+        /// and then nothing is saved and the dialog stays open.
         /// </summary>
         private void bnOK_Click(object sender, RoutedEventArgs e)
         {
+            int nNumberOfThreads = Convert.ToInt32(tbNumberOfThreads.Text);
+            int nPageSizeMax = Convert.ToInt32(tbPageSize.Text);
+            int nPageSpeedMin = Convert.ToInt32(tbPageSpeed.Text);
+
             // Put settings back to list
-            settings.NumberOfThreads = Convert.ToInt32(tbNumberOfThreads.Text);
+            settings.NumberOfThreads = nNumberOfThreads;
                         
-            settings.PageSizeMax = Convert.ToInt32(tbPageSize.Text);
-            settings.PageSpeedMin = Convert.ToInt32(tbPageSpeed.Text);
+            settings.PageSizeMax = nPageSizeMax;
+            settings.PageSpeedMin = nPageSpeedMin;
 
             // IsChecked.Value assumes a two-state checkbox; a null state would throw.
             settings.IgnoreWWW = cbIgnoreWWW.IsChecked.Value;            
@@ -54,8 +58,13 @@ namespace WebsiteSecurityMonitor
 
             settings.CheckInappropriateContent = cbCheckInappropriateContent.IsChecked.Value; 
 
-            // Saved to disk before the dialog closes with a positive result.
-            AppSettings.SaveSettings(settings);
+            // Saved to disk before the dialog closes with a positive result; if the file cannot be
+            // written, the user is told and the dialog stays open.
+            if (!AppSettings.SaveSettings(settings))
+            {
+                MessageBox.Show("Unable to save the settings file.");
+                return;
+            }
             this.DialogResult = true;
         }
 

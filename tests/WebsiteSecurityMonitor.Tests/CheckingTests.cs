@@ -137,6 +137,11 @@ namespace WebsiteSecurityMonitor.Tests
             Assert.True(checker.CheckText("Here is My Admin Password: 1234", ref badWords));
             Assert.Equal("my admin password", badWords);
             Assert.False(checker.CheckText("Play casino roulette tonight", ref badWords));
+
+            // The next crawl, after the phrase was removed in the settings, no longer flags it.
+            settings.StopWords.Clear();
+            checker.Init(settings);
+            Assert.False(checker.CheckText("Here is My Admin Password: 1234", ref badWords));
         }
 
         [Fact]
