@@ -123,7 +123,7 @@ namespace WebsiteSecurityMonitor
                     StopChekingBtn.IsEnabled = true;
                     
 
-                    // create a new docking ministry window
+                    // create a new docking document window
                     DocumentCtrl ctrlDocument = new DocumentCtrl() { Title = siteProfile.Title };
                     // Both handlers must be attached before ProcessSite runs, or early progress
                     // and selection events would not reach the panes and status bar.
