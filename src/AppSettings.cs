@@ -101,10 +101,7 @@ namespace WebsiteSecurityMonitor
         //==============================================
         public static AppSettings LoadSettings()
         {
-            AppSettings appSettings = new AppSettings();
-            // The new instance is used only for its type; the result is whatever LoadFromXML
-            // returns for that file.
-            return (AppSettings)Helper.LoadFromXML(appSettings.GetType(), strPath);
+            return (AppSettings)Helper.LoadFromXML(typeof(AppSettings), strPath);
         }
     }
 }

@@ -251,7 +251,7 @@ namespace WebsiteSecurityMonitor
                 page.Description = "The page load speed is too slow." +
                     "\nPage speed: " + page.Speed.ToString("0.00") + " kb/sec" +
                     "\nExpected: " + appSettings.PageSpeedMin + " kb/sec min." +
-                    "\nYou can set the page load speed limits in the 'Program Settings' dialog."; ;
+                    "\nYou can set the page load speed limits in the 'Program Settings' dialog.";
                 page.HasError = true;
                 Interlocked.Increment(ref siteStats.ErrorCount);
             }

@@ -48,8 +48,7 @@ namespace WebsiteSecurityMonitor
 
         static public ProfilesList LoadList()
         {
-            ProfilesList l = new ProfilesList();
-            return (ProfilesList)Helper.LoadFromXML(l.GetType(), strPath);
+            return (ProfilesList)Helper.LoadFromXML(typeof(ProfilesList), strPath);
         }
 
         static private IToolsHelper Helper = new ToolsHelper();
